@@ -31,8 +31,9 @@ namespace System.Management
                     }
                     break;
                 case "win32_baseboard":
-                    if (File.Exists(Root("sys/class/dmi/id/board_serial")))
-                        all.Add(new ManagementObject("SerialNumber", File.ReadAllText(Root("sys/class/dmi/id/board_serial")).Trim()));
+                    var serial = Root("sys/class/dmi/id/board_serial");
+                    if (File.Exists(serial))
+                        all.Add(new ManagementObject("SerialNumber", File.ReadAllText(serial).Trim()));
                     break;
                 case "win32_diskdrive":
                     foreach (var model in Directory.GetDirectories(Root("sys/block")).OrderBy(d => d, StringComparer.Ordinal).Select(d => Path.Combine(d, "device", "model")).Where(File.Exists))

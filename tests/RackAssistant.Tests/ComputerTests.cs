@@ -9,7 +9,7 @@ namespace RackAssistant.Tests
     // On Linux, Computer reads through the WMI stand-in in stubs/Wmi, under the folder that WMI_ROOT names.
     public class ComputerTests
     {
-        static string MakeRoot(string cpuinfo, string boardSerial)
+        static void MakeRoot(string cpuinfo, string boardSerial)
         {
             var root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(root, "proc"));
@@ -22,7 +22,6 @@ namespace RackAssistant.Tests
             File.WriteAllText(Path.Combine(root, "sys", "block", "sda", "device", "model"), "Disk A  \n");
             File.WriteAllText(Path.Combine(root, "sys", "block", "sdb", "device", "model"), "Disk B  \n");
             Environment.SetEnvironmentVariable("WMI_ROOT", root);
-            return root;
         }
 
         [Fact]
