@@ -61,15 +61,22 @@ namespace RackAssistant
         //获取主板序列号
         public static string GetDiskID()
         {
-            ManagementClass mc = new ManagementClass("WIN32_BaseBoard");
-            ManagementObjectCollection moc = mc.GetInstances();
-            string strID = string.Empty;
-            foreach (ManagementObject mo in moc)
+            try
             {
-                strID = mo["SerialNumber"].ToString();
-                break;
+                ManagementClass mc = new ManagementClass("WIN32_BaseBoard");
+                ManagementObjectCollection moc = mc.GetInstances();
+                string strID = string.Empty;
+                foreach (ManagementObject mo in moc)
+                {
+                    strID = mo["SerialNumber"].ToString();
+                    break;
+                }
+                return strID;
             }
-            return strID;
+            catch
+            {
+                return "unknow";
+            }
         }
         // # 硬盘
         //获取物理硬盘型号

@@ -33,7 +33,11 @@ namespace System.Management
                 case "win32_baseboard":
                     var serial = Root("sys/class/dmi/id/board_serial");
                     if (File.Exists(serial))
-                        all.Add(new ManagementObject("SerialNumber", File.ReadAllText(serial).Trim()));
+                    {
+                        // An empty board_serial: the board reports no serial number, which WMI gives as null.
+                        var number = File.ReadAllText(serial).Trim();
+                        all.Add(new ManagementObject("SerialNumber", number == "" ? null : number));
+                    }
                     break;
                 case "win32_diskdrive":
                     foreach (var model in Directory.GetDirectories(Root("sys/block")).OrderBy(d => d, StringComparer.Ordinal).Select(d => Path.Combine(d, "device", "model")).Where(File.Exists))

@@ -45,6 +45,9 @@ namespace RackAssistant.Tests
 
             Assert.Equal("00A20F12", Computer.GetCpuID());
             Assert.Equal("", Computer.GetDiskID());
+
+            MakeRoot("", "");
+            Assert.Equal("unknow", Computer.GetDiskID());
         }
     }
 }
