@@ -268,6 +268,7 @@ namespace RackAssistant
             }
             set
             {
+                _hotkeyConfig = value;
                 try
                 {
                     var hotkeyModel = new HotkeyConfig()
@@ -276,10 +277,10 @@ namespace RackAssistant
                     };
                     var hotkeyFile = Toml.FromModel(hotkeyModel);
                     File.WriteAllText(hotkeyConfigFile, hotkeyFile, new UTF8Encoding(false));
-                    _hotkeyConfig = value;
                 }
                 catch (Exception)
                 {
+                    MessageBox.Show("快捷键保存失败。", "出错");
                 }
             }
         }
