@@ -44,10 +44,9 @@ namespace RackAssistant
                 var moc = mc.GetInstances();
                 foreach (var mo in moc)
                 {
-                    var mObj = (ManagementObject)mo;
-                    if ((bool)mObj["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"] == true)
                     {
-                        macAddress = mObj["MacAddress"].ToString();
+                        macAddress = mo["MacAddress"].ToString();
                         break;
                     }
                 }
@@ -89,8 +88,7 @@ namespace RackAssistant
                 var moc = mc.GetInstances();
                 foreach (var mo in moc)
                 {
-                    var mObj = (ManagementObject)mo;
-                    diskInfo = (string)mObj.Properties["Model"].Value;
+                    diskInfo = (string)mo.Properties["Model"].Value;
                 }
                 return diskInfo;
             }
@@ -108,10 +106,9 @@ namespace RackAssistant
                 var moc = mc.GetInstances();
                 foreach (var mo in moc)
                 {
-                    var mObj = (ManagementObject)mo;
-                    if ((bool)mObj["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"] == true)
                     {
-                        ipAddress = ((Array)mObj.Properties["IpAddress"].Value).GetValue(0).ToString();
+                        ipAddress = ((Array)mo.Properties["IpAddress"].Value).GetValue(0).ToString();
                         break;
                     }
                 }
