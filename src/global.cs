@@ -256,10 +256,7 @@ namespace RackAssistant
                     {
                         MessageBox.Show("快捷键加载失败。", "出错");
                         Application.Exit(); 
-                        hotkeyConfig = new HotkeyConfig()
-                        {
-                            hotkey = new List<hotkey>()
-                        }.hotkey;
+                        hotkeyConfig = new List<hotkey>();
                     }
                 return _hotkeyConfig;
             }
